@@ -27,7 +27,7 @@ namespace LooperCar
         private void Awake()
         {
             AdsButton.onClick.AddListener(OnAdsClick);
-            // The ads button starts hidden, and this class never shows it again.
+            // The ads button starts hidden; Init shows it when a video is available.
             AdsButton.gameObject.SetActive(false);
 
             CloseButton.onClick.AddListener(OnCloseClick);
@@ -39,6 +39,7 @@ namespace LooperCar
             // null.
             mAdsCallback = (Action)initParams[0];
             mCloseCallback = (Action)initParams[1];
+            AdsButton.gameObject.SetActive(DUAdsManager.instance.IsVideoAvaiable());
 
             ///Start Countdown
             mCountdownThread = CRAdsCountdown(AdsCountdownTime);
