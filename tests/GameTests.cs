@@ -81,6 +81,7 @@ namespace LooperCar.Tests
             scene.Wait(1);
             scene.Tap();
             scene.Tap();
+            Assert.Contains("PopupRevive", scene.Screen());
             scene.Wait(12);
             Assert.DoesNotContain("PopupRevive", scene.Screen());
             Assert.Contains("PlayedCarText: 0/3", scene.Screen());
