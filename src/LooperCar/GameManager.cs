@@ -77,8 +77,7 @@ namespace LooperCar
                 StopCoroutine(mWinCheckCoroutine);
                 mWinCheckCoroutine = null;
             }
-            mIsCrashed = false;
-            ManualSingletonMono<InGameMenu>.instance.CrackFlash.SetActive(false);
+            Revive();
             PlayedCar = 0;
             if (EventOnRestarted != null)
                 EventOnRestarted();
