@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using LooperCar;
 using LooperCar.Example;
@@ -85,6 +87,14 @@ namespace LooperCar.Tests
             scene.Wait(12);
             Assert.DoesNotContain("PopupRevive", scene.Screen());
             Assert.Contains("PlayedCarText: 0/3", scene.Screen());
+
+            scene.Wait(1);
+            scene.Tap();
+            scene.Tap();
+            typeof(DUAdsManager).GetField("mVideoAd", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DUAdsManager.instance, new DAP.VideoAd(0));
+            scene.Click("AdsButton");
+            Assert.DoesNotContain("CrackFlash", scene.Screen());
+            Assert.Contains("PlayedCarText: 0/3", scene.Screen());
         }
 
         [Fact]
@@ -141,11 +151,15 @@ namespace LooperCar.Tests
             scene.Click("PauseButton");
             Vector3 camera = Camera.main.transform.position;
             scene.Click("CollectionButton");
+            var unselected = new List<int>();
+            foreach (Transform car in ManualSingletonMono<GameManager>.instance.CarScroller.transform)
+                car.GetComponent<CharacterOnScroll>().EventCharacterUnselected += unselected.Add;
             scene.Swipe(-150);
             Assert.Contains("UnlockText: VIEW ADS 0/2 TO UNLOCK!", scene.Screen());
             scene.Click("UnlockButton");
             scene.Click("UnlockButton");
             scene.Click("ChooseButton");
+            Assert.Equal(new[] { 0, 1 }, unselected);
             Assert.Equal(1, ManualSingletonMono<CarCollection>.instance.CurrentCarIndex);
             Assert.Equal(0, ManualSingletonMono<GameManager>.instance.PlayedCar);
             Assert.StartsWith("MainMenu", scene.Screen());

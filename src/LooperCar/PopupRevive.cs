@@ -60,15 +60,15 @@ namespace LooperCar
                 if (error == AdsManager.AdsVideoEndError.None) {
                     if (mAdsCallback != null) {
                         mAdsCallback();
-                        // Revives only after a video ends with no error; any other result just
-                        // closes.
+                        // Revives only after a video ends with no error; any other result
+                        // closes as if declined.
                         Pop(true);
                     }
                     else {
                         Pop(true);
                     }
                 } else {
-                    Pop(true);
+                    OnCloseClick();
                 }
             });
 

@@ -355,8 +355,9 @@ namespace RalraLia
 		
 		void OnDisable()
 		{
-			// This goes through the setter, which raises OnUnselect on the stored last character
-			// before it is cleared.
+			// This goes through the setter, which raises OnUnselect on the current character before
+			// it is cleared.
+			mLastCurrentCharacter = mCurrentCharacter;
 			CurrentCharacter = null;
 			mLastCurrentCharacter = null;
 		}
