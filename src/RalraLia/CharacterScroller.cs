@@ -82,24 +82,23 @@ namespace RalraLia
 			// adds the characters a second time.
 			for (int i = 0; i < characterPaths.Count; i++)
 			{
-				int index = i;
-				CharacterOnScroll prefab = Instantiate(Resources.Load<CharacterOnScroll>(characterPaths[i]), CenterPoint, Quaternion.Euler(OriginalRotation.x, OriginalRotation.y, OriginalRotation.z));
+				CharacterOnScroll character = Instantiate(Resources.Load<CharacterOnScroll>(characterPaths[i]), CenterPoint, Quaternion.Euler(OriginalRotation.x, OriginalRotation.y, OriginalRotation.z));
 
 				// Mỗi instance lưu lại trong list
-				mListCharacter.Add(prefab);
+				mListCharacter.Add(character);
 
-				Rigidbody rb = prefab.GetComponent<Rigidbody>();
+				Rigidbody rb = character.GetComponent<Rigidbody>();
 				rb.useGravity = false;
 				// Kinematic and without gravity, so physics never moves them and only this script
 				// positions them.
 				rb.isKinematic = true;
-				prefab.transform.localScale = OriginalScale;
+				character.transform.localScale = OriginalScale;
 				// Characters are laid out to the right of the centre. With CharacterSpace 3, index
 				// 2 sits at CenterPoint.x + 6.
-				prefab.transform.position = CenterPoint + new Vector3((index) * CharacterSpace, 0, 0);
+				character.transform.position = CenterPoint + new Vector3(i * CharacterSpace, 0, 0);
 				// Assigning parent keeps the world position set above.
-				prefab.transform.parent = transform;
-				prefab.Init(i);
+				character.transform.parent = transform;
+				character.Init(i);
 			}
 		}
 		
