@@ -158,10 +158,10 @@ namespace RalraLia
 					float currentTouchSpeed = horizontalMagnitude / (mEndTime - mStartTime);
 					
 					// The characters follow the finger: a drag to the right moves them right.
-					Vector3 mTargetDir = (mStartPos.x - mEndPos.x < 0) ? Vector3.right : Vector3.left;
+					Vector3 targetDir = (mStartPos.x - mEndPos.x < 0) ? Vector3.right : Vector3.left;
 					
 					// Tốc độ di chuyển theo hướng hiện tại
-					Vector3 moveVector = mTargetDir * (currentTouchSpeed / 10) * ScrollSpeedFactor * Time.deltaTime;
+					Vector3 moveVector = targetDir * (currentTouchSpeed / 10) * ScrollSpeedFactor * Time.deltaTime;
 					// Move
 					for (int i = 0; i < mListCharacter.Count; i++)
 					{
