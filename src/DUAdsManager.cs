@@ -21,11 +21,11 @@ public class DUAdsManager : RalraLia.Singleton<DUAdsManager>
         // The DuAdNetwork call is posted to the Android UI thread through the current Unity
         // activity rather than made from the calling thread.
         UnityEngine.AndroidJavaClass unityPlayer = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        UnityEngine.AndroidJavaObject obj = unityPlayer.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
-        obj.Call("runOnUiThread", new UnityEngine.AndroidJavaRunnable(() =>
+        UnityEngine.AndroidJavaObject currentActivity = unityPlayer.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
+        currentActivity.Call("runOnUiThread", new UnityEngine.AndroidJavaRunnable(() =>
         {
-            UnityEngine.AndroidJavaClass DuadNWTestDevice = new UnityEngine.AndroidJavaClass("com.duapps.ad.base.DuAdNetwork");
-            DuadNWTestDevice.CallStatic("setAdmobTestDeviceId", new object[] { "YOUR_ADMOB_TEST_DEVICE_ID" });
+            UnityEngine.AndroidJavaClass duAdNetwork = new UnityEngine.AndroidJavaClass("com.duapps.ad.base.DuAdNetwork");
+            duAdNetwork.CallStatic("setAdmobTestDeviceId", new object[] { "YOUR_ADMOB_TEST_DEVICE_ID" });
         }));
     }
     void InitRewardedVideo()
