@@ -90,11 +90,10 @@ namespace LooperCar
 
             mLevelElements = new System.Collections.Generic.List<UILevelElement>();
 
-            UILevelElement element = null;
             // One button per level, indexed from 0 to sTotalLevel - 1.
             for (int i = 0; i < GameManager.sTotalLevel; i++)
             {
-                element = Instantiate(UILevelElementPrefab, LevelContent);
+                UILevelElement element = Instantiate(UILevelElementPrefab, LevelContent);
                 element.Init(i);
                 mLevelElements.Add(element);
             }
